@@ -1,0 +1,6 @@
+namespace CalsaZa.Models
+{
+    class ProduktStav
+    {
+    }
+}

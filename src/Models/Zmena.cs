@@ -1,0 +1,8 @@
+using Newtonsoft.Json.Linq;
+
+namespace CalsaZa.Models
+{
+    class Zmena
+    {
+    }
+}

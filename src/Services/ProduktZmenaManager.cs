@@ -1,0 +1,8 @@
+using CalsaZa.Models;
+
+namespace CalsaZa.Services
+{
+    class ProduktZmenaManager
+    {
+    }
+}
