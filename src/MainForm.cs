@@ -7,6 +7,7 @@ using Microsoft.Web.WebView2.Core;
 using System.Configuration;
 using MELSANO_shop;
 using System.Collections.Generic;
+using CalsaZa.Models;
 
 namespace CalsaZa
 {

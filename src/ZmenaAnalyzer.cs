@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using MELSANO_shop;
+using CalsaZa.Models;
 
 namespace CalsaZa
 {
@@ -20,6 +21,7 @@ namespace CalsaZa
                 .Where(a => a.CasSmazani != null || a.JePrectena)
                 .Select(a => a.Id)
                 .ToHashSet();
+            uzZpracovaneIds.UnionWith(IgnorovaneZpravyManager.NactiIgnorovane());
 
             return noveZpravy
                 .Where(z => !uzZpracovaneIds.Contains(z.Id))
