@@ -10,6 +10,8 @@ namespace Microsoft.Web.WebView2.WinForms
 {
     public class WebView2 : Control
     {
+        private static readonly Font PismoAdresy = new Font("Segoe UI", 12);
+
         public CoreWebView2 CoreWebView2 { get; private set; }
 
         public Uri Source
@@ -44,7 +46,7 @@ namespace Microsoft.Web.WebView2.WinForms
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            TextRenderer.DrawText(e.Graphics, Text, new Font("Segoe UI", 12), ClientRectangle, Color.Teal,
+            TextRenderer.DrawText(e.Graphics, Text, PismoAdresy, ClientRectangle, Color.Teal,
                 TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
         }
     }
