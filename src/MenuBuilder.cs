@@ -21,10 +21,7 @@ namespace CalsaZa
 
         private static Image LoadIcon(string fileName)
         {
-            string iconFolder = Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.UserProfile),
-                @"source\repos\CalsaZa\CalsaZa\bin\Debug\assets"
-            );
+            string iconFolder = Path.Combine(Application.StartupPath, "assets");
 
             string fullPath = Path.Combine(iconFolder, fileName);
             return File.Exists(fullPath) ? Image.FromFile(fullPath) : null;

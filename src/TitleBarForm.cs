@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -58,7 +59,7 @@ namespace CalsaZa
 
             logo = new PictureBox
             {
-                Image = Image.FromFile("assets/logo.png"),
+                Image = Image.FromFile(Path.Combine(Application.StartupPath, "assets", "logo.png")),
                 SizeMode = PictureBoxSizeMode.Zoom,
                 Size = new Size(28, 28),
                 Location = new Point(10, 6)

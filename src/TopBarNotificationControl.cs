@@ -99,7 +99,7 @@ namespace CalsaZa
             // Zaoblené rohy
             aktualityButton.FlatAppearance.BorderSize = 0;
             aktualityButton.Cursor = Cursors.Hand;
-            aktualityButton.Paint += (s, e) =>
+            aktualityButton.Resize += (s, e) =>
             {
                 int r = 10;
                 var rctBtn = aktualityButton.ClientRectangle;
@@ -110,6 +110,7 @@ namespace CalsaZa
                 pathBtn.AddArc(rctBtn.X, rctBtn.Bottom - r, r, r, 90, 90);
                 pathBtn.CloseAllFigures();
                 aktualityButton.Region = new Region(pathBtn);
+                pathBtn.Dispose();
             };
             aktualityButton.MouseEnter += (s, e) => aktualityButton.BackColor = Color.FromArgb(123, 104, 238);
             aktualityButton.MouseLeave += (s, e) => aktualityButton.BackColor = Color.MediumSlateBlue;

@@ -29,6 +29,11 @@ namespace CalsaZa.Tests
                 var notifikace = Najdi<TopBarNotificationControl>(okno).Single();
                 Assert.True(notifikace.Visible);
                 Assert.Equal("Nové zprávy: 3", TextNotifikace(notifikace));
+                var tlacitko = Najdi<Button>(notifikace).Single(b => b.Text.StartsWith("📰"));
+                var oblast = tlacitko.Region;
+                tlacitko.Refresh();
+                Assert.NotNull(oblast);
+                Assert.Same(oblast, tlacitko.Region);
                 Klikni(notifikace, "×");
                 Assert.False(notifikace.Visible);
             }

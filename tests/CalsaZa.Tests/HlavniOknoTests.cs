@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -29,6 +31,11 @@ namespace CalsaZa.Tests
                 Assert.Equal(Screen.PrimaryScreen.WorkingArea, okno.Bounds);
                 var lista = okno.Controls.OfType<TitleBarForm>().Single();
                 Assert.Contains("Velkoobchod second hand", Najdi<Label>(lista).Select(l => l.Text));
+                Environment.CurrentDirectory = Path.GetTempPath();
+                using (var jinaLista = new TitleBarForm(okno))
+                {
+                    Assert.NotNull(Najdi<PictureBox>(jinaLista).Single().Image);
+                }
 
                 okno.NavigateTo("https://shop.example/akce");
                 Pumpuj();
@@ -57,6 +64,7 @@ namespace CalsaZa.Tests
                 ("Aplikace ke stažení", "stahovani"), ("🛒 0 položek – 0 Kč", "kosik")
             };
             Spust();
+            File.Copy(Path.Combine("assets", "logo.png"), Path.Combine("assets", "home.png"), true);
             using (var okno = OtevriHlavniOkno())
             {
                 var web = Najdi<WebView2>(okno).Single();
@@ -66,6 +74,7 @@ namespace CalsaZa.Tests
                     .ToList();
 
                 Assert.Equal(ocekavane.Select(o => o.Item1), polozky.Select(p => p.Text));
+                Assert.NotNull(polozky[0].Image);
                 foreach (var (text, stranka) in ocekavane)
                 {
                     polozky.First(p => p.Text == text).PerformClick();
