@@ -13,7 +13,7 @@ namespace CalsaZa
 {
     public class MainForm : Form
     {
-        private WebView2 webView21;
+        private WebView2 webView;
         private MenuStrip menuStrip;
         private StatusStrip statusStrip;
         private ToolStripStatusLabel urlLabel;
@@ -91,16 +91,16 @@ namespace CalsaZa
                 userDataFolder: userDataFolder,
                 options: null
             );
-            await webView21.EnsureCoreWebView2Async(env);
+            await webView.EnsureCoreWebView2Async(env);
 
-            webView21.CoreWebView2.NavigationStarting += (s, args) =>
+            webView.CoreWebView2.NavigationStarting += (s, args) =>
             {
                 urlLabel.Text = "Načítám...";
                 var searchPanel = Controls["searchPanel"] as Control;
                 if (searchPanel != null) searchPanel.Visible = false;
             };
 
-            webView21.CoreWebView2.NavigationCompleted += CoreWebView2_NavigationCompleted;
+            webView.CoreWebView2.NavigationCompleted += CoreWebView2_NavigationCompleted;
 
             string fileUrl = "file:///" + indexPath.Replace("\\", "/");
             NavigateTo(fileUrl);
@@ -143,22 +143,22 @@ namespace CalsaZa
     document.body.style.paddingTop = `${nativeMenuOffset}px`;
 })();
 ";
-            await webView21.CoreWebView2.ExecuteScriptAsync(js);
+            await webView.CoreWebView2.ExecuteScriptAsync(js);
 
-            urlLabel.Text = webView21.Source?.ToString() ?? "Neznámá adresa";
+            urlLabel.Text = webView.Source?.ToString() ?? "Neznámá adresa";
         }
 
         public void NavigateTo(string url)
         {
-            if (webView21?.CoreWebView2 == null)
+            if (webView?.CoreWebView2 == null)
                 return;
 
-            webView21.CoreWebView2.Navigate(url);
+            webView.CoreWebView2.Navigate(url);
         }
 
         private void InitializeComponent()
         {
-            webView21 = new WebView2
+            webView = new WebView2
             {
                 Dock = DockStyle.Fill,
                 DefaultBackgroundColor = Color.Black,
@@ -191,9 +191,9 @@ namespace CalsaZa
                 BackColor = Color.Black
             };
 
-            backButton.Click += (s, e) => webView21?.CoreWebView2?.GoBack();
-            forwardButton.Click += (s, e) => webView21?.CoreWebView2?.GoForward();
-            reloadButton.Click += (s, e) => webView21?.CoreWebView2?.Reload();
+            backButton.Click += (s, e) => webView?.CoreWebView2?.GoBack();
+            forwardButton.Click += (s, e) => webView?.CoreWebView2?.GoForward();
+            reloadButton.Click += (s, e) => webView?.CoreWebView2?.Reload();
 
             urlLabel = new ToolStripStatusLabel("Připraven")
             {
@@ -215,7 +215,7 @@ namespace CalsaZa
             statusStrip.Items.Add(separator);
             statusStrip.Items.Add(urlLabel);
 
-            Controls.Add(webView21);
+            Controls.Add(webView);
             Controls.Add(menuStrip);
             Controls.Add(statusStrip);
 
