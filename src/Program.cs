@@ -61,8 +61,8 @@ namespace CalsaZa
                     string kontrolniDatumStr = ConfigurationManager.AppSettings["KontrolniDatum"];
                     if (DateTime.TryParse(kontrolniDatumStr, out DateTime kontrolniDatum))
                     {
-                        var tplZmeny = AktualityManager.ZiskejVsechnyZmeny(kontrolniDatum);
-                        AktualityManager.UlozZmeny(tplZmeny);
+                        var zmeny = AktualityManager.ZiskejVsechnyZmeny(kontrolniDatum);
+                        AktualityManager.UlozZmeny(zmeny);
                         sw.WriteLine("✅ Kontrolní datum načteno a změny uloženy.");
                     }
                     else
