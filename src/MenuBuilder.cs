@@ -100,8 +100,8 @@ namespace CalsaZa
                 string query = searchBox.Text.Trim();
                 if (!string.IsNullOrEmpty(query))
                 {
-                    string gcseUrl = $"https://shop.example/?s={Uri.EscapeDataString(query)}";
-                    navigate(gcseUrl);
+                    string searchUrl = $"https://shop.example/?s={Uri.EscapeDataString(query)}";
+                    navigate(searchUrl);
                     searchPanel.Visible = false;
                     searchBox.Text = "";
                 }
