@@ -96,7 +96,7 @@ namespace CalsaZa
             webView.CoreWebView2.NavigationStarting += (s, args) =>
             {
                 urlLabel.Text = "Načítám...";
-                var searchPanel = Controls["searchPanel"] as Control;
+                var searchPanel = Controls["searchPanel"];
                 if (searchPanel != null) searchPanel.Visible = false;
             };
 
@@ -107,7 +107,7 @@ namespace CalsaZa
 
             this.MouseDown += (s, mouseArgs) =>
             {
-                var searchPanel = Controls["searchPanel"] as Control;
+                var searchPanel = Controls["searchPanel"];
                 if (searchPanel != null && searchPanel.Visible)
                 {
                     if (!searchPanel.Bounds.Contains(PointToClient(Cursor.Position)))
