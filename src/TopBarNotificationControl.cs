@@ -112,7 +112,7 @@ namespace CalsaZa
                 aktualityButton.Region = new Region(pathBtn);
                 pathBtn.Dispose();
             };
-            aktualityButton.MouseEnter += (s, e) => aktualityButton.BackColor = Color.FromArgb(123, 104, 238);
+            aktualityButton.MouseEnter += (s, e) => aktualityButton.BackColor = Color.MediumSlateBlue;
             aktualityButton.MouseLeave += (s, e) => aktualityButton.BackColor = Color.MediumSlateBlue;
 
             // Klik na tlačítko => otevře FormAktuality
