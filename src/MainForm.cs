@@ -31,20 +31,20 @@ namespace CalsaZa
             Text = string.Empty;
             StartPosition = FormStartPosition.Manual;
 
-            // Získáme řekněme pracovní plochu primárního monitoru
+            // Získáme pracovní plochu primárního monitoru
             Rectangle screenBounds = Screen.PrimaryScreen.WorkingArea;
 
             // Okno roztáhneme na celý monitor
             Location = screenBounds.Location;
             Size = screenBounds.Size;
 
-            // Teď v normálu Load
+            // Zbytek až v Load
             Load += MainForm_Load;
         }
 
         private async void MainForm_Load(object sender, EventArgs e)
         {
-            // --- 1) TopBarNotification statický overlay ---
+            // TopBarNotification jako statický overlay
             topBarNotification = new TopBarNotificationControl();
             topBarNotification.Location = new Point(ClientSize.Width - 320, 70);
             topBarNotification.Anchor = AnchorStyles.Top | AnchorStyles.Right;
@@ -65,10 +65,10 @@ namespace CalsaZa
                 topBarNotification.AktualizujNotifikaci();
             }
 
-            // --- 2) Zbytek
+            // Zbytek okna
             string indexPath = Path.Combine(Application.StartupPath, "index.html");
 
-            // A) TitleBarForm
+            // TitleBarForm
             var titleBar = new TitleBarForm(this);
             titleBar.TopLevel = false;
             titleBar.Dock = DockStyle.Top;
