@@ -1,6 +1,6 @@
 namespace CalsaZa.Properties {
     /// <summary>
-    ///   Třída pro fortně typované prostředky atp. – Vyžaduje ji System.Resources.Tools.StronglyTypedResourceBuilder
+    ///   Třída pro silně typované prostředky atp. – Vyžaduje ji System.Resources.Tools.StronglyTypedResourceBuilder
     ///   pomocí nástroje jako ResGen nebo Visual Studio.
     ///   Chcete-li přidat nebo odebrat člen, upravte soubor .ResX a spusťte znovu ResGen
     ///   s možností /str nebo znovu sestavte projekt VS.
@@ -32,7 +32,7 @@ namespace CalsaZa.Properties {
         
         /// <summary>
         ///   Přepíše vlastnost CurrentUICulture aktuálního vlákna pro všechna
-        ///   vyhledání prostředků pomocí této fortně typované třídy prostředků.
+        ///   vyhledání prostředků pomocí této silně typované třídy prostředků.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Globalization.CultureInfo Culture {
